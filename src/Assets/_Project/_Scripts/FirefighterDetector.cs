@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FirefighterDetector : MonoBehaviour
+{
+	public Text guiTextDialogTable;
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.tag != "Player")
+			return;
+
+		if (GameManager.instance.currentStoryPoint > ECurrentStoryPoint.Bar1_FirstThink)
+		{
+			guiTextDialogTable.text = GameManager.instance.nextThinkingAutomatic();
+
+		}
+		else
+		{
+			guiTextDialogTable.text = "I should better talk to barman first";
+		}
+		guiTextDialogTable.color = Color.white;
+		GameManager.instance.SetDone( EStoryTrigger.Bar_Talk_Firefighter);
+	}
+}
