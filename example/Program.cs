@@ -33,9 +33,9 @@ Show();
 while (Console.ReadLine() is string line)
 {
 	var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-	float.TryParse(words.ElementAtOrDefault(1), CultureInfo.InvariantCulture, out float seconds);
 	if (words.Length == 0)
 		continue;
+	float.TryParse(words.ElementAtOrDefault(1), CultureInfo.InvariantCulture, out float seconds);
 	if (words[0] == "space")
 	{
 		Input.Press(KeyCode.Space);

@@ -11,7 +11,7 @@ namespace UnityEngine
 			var copy = new GameObject(original.name) { tag = original.tag };
 			copy.transform.position = original.transform.position;
 			copy.transform.rotation = original.transform.rotation;
-			foreach (var component in original.components.Skip(1))
+			foreach (var component in original.components.Skip(1)) // the Transform, first, is made anew
 			{
 				var clone = (Component)component.MemberwiseClone();
 				clone.gameObject = copy;
