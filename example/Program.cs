@@ -39,7 +39,7 @@ while (Console.ReadLine() is string line)
 	if (words[0] == "space")
 	{
 		Input.Press(KeyCode.Space);
-		Engine.Run(Time.deltaTime, Show);
+		Engine.Run(2 * Time.deltaTime, Show); // the frame catches the press, the next fixed step acts on it
 		Input.Release(KeyCode.Space);
 	}
 	else if (words[0] == "wait")

@@ -49,7 +49,7 @@ public class GameTests
 		Array.ForEach(keys, Input.Release);
 	}
 
-	static void Space() => Hold(Time.deltaTime, KeyCode.Space);
+	static void Space() => Hold(2 * Time.deltaTime, KeyCode.Space);
 
 	[Fact]
 	public void IntroShowsItsTextsThenOpensTheOffice()
@@ -113,7 +113,10 @@ public class GameTests
 		Space();
 		Assert.StartsWith("From: Unknown sender", Bubble.text);
 		Engine.Run(2.5f);
-		Space();
+		Input.Press(KeyCode.Space);
+		Engine.Frame(); // pressed in a rendered frame with no physics step in it
+		Input.Release(KeyCode.Space);
+		Engine.Step();
 		Assert.StartsWith("I want you to investigate", Bubble.text);
 		Engine.Run(2.5f);
 		Space();
@@ -190,7 +193,7 @@ public class GameTests
 			Assert.Equal("I should better talk to barman first", Bubble.text);
 		}
 		Assert.Equal(Bar1_FirstThink, story.currentStoryPoint);
-		Assert.True(story.IsDone(Bar_Talk_Firefighter));
+		Assert.All(new[] { Bar_Talk_Doctor, Bar_Talk_Policeman, Bar_Talk_Firefighter }, talk => Assert.False(story.IsDone(talk)));
 	}
 
 	[Fact]

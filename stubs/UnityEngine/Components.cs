@@ -47,7 +47,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Space, W, A, S, D }
 
-	// The host presses and releases keys; a press is down for the next step only.
+	// The host presses and releases keys; a press is down for the next frame only.
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();

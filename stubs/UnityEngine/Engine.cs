@@ -30,7 +30,7 @@ namespace UnityEngine
 				Send(behaviour, "Awake");
 		}
 
-		// One fixed step: Start where due, FixedUpdate, triggers, due Invokes, LateUpdate, then a pending scene load.
+		// One fixed step: Start where due, FixedUpdate, triggers, due Invokes, then the frame it falls in, then a pending scene load.
 		public static void Step()
 		{
 			steps++;
@@ -58,14 +58,21 @@ namespace UnityEngine
 				if (!due.target.gameObject.destroyed)
 					Send(due.target, due.method);
 			}
-			SendAll("LateUpdate");
-			Input.EndStep();
+			Frame();
 			if (pendingScene != null)
 			{
 				var sceneName = pendingScene;
 				pendingScene = null;
 				Load(sceneName);
 			}
+		}
+
+		// One rendered frame, with or without a fixed step before it: Update, LateUpdate, then its key presses end.
+		public static void Frame()
+		{
+			SendAll("Update");
+			SendAll("LateUpdate");
+			Input.EndStep();
 		}
 
 		// Runs fixed steps for that much game time, calling afterStep after each.

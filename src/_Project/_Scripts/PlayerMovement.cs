@@ -16,6 +16,7 @@ public class PlayerMovement : MonoBehaviour
 	private Animator anim;
 
 	private bool spawned;
+	private bool spacePressed;
 	private float decay = 0.0f;
 
 	void Awake()
@@ -27,6 +28,13 @@ public class PlayerMovement : MonoBehaviour
 		forwardRotation = playerRigidbody.transform.rotation;
 
 		Invoke("ShowThinking", 0.7f);
+	}
+
+	//Update is called once per frame; a key-down lasts that frame only, which may have no physics step
+	void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.Space))
+			spacePressed = true;
 	}
 
 	//FixedUpdate is called at a fixed time step, in step with the physics.
@@ -45,8 +53,9 @@ public class PlayerMovement : MonoBehaviour
 		//reset thinking-bubble
 		Reset();
 
-		if (Input.GetKeyDown(KeyCode.Space))
+		if (spacePressed)
 		{
+			spacePressed = false;
 			if (decay <= 0)
 			{
 				decay = 2.5f;

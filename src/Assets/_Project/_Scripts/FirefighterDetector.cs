@@ -13,6 +13,7 @@ public class FirefighterDetector : MonoBehaviour
 		if (GameManager.instance.currentStoryPoint > ECurrentStoryPoint.Bar1_FirstThink)
 		{
 			guiTextDialogTable.text = GameManager.instance.nextThinkingAutomatic();
+			GameManager.instance.SetDone( EStoryTrigger.Bar_Talk_Firefighter);
 
 		}
 		else
@@ -20,6 +21,5 @@ public class FirefighterDetector : MonoBehaviour
 			guiTextDialogTable.text = "I should better talk to barman first";
 		}
 		guiTextDialogTable.color = Color.white;
-		GameManager.instance.SetDone( EStoryTrigger.Bar_Talk_Firefighter);
 	}
 }

@@ -13,6 +13,7 @@ public class PolicemanDetector : MonoBehaviour
 		if (GameManager.instance.currentStoryPoint > ECurrentStoryPoint.Bar1_FirstThink)
 		{
 			guiTextDialogTable.text = GameManager.instance.nextThinkingAutomatic();
+			GameManager.instance.SetDone(EStoryTrigger.Bar_Talk_Policeman);
 
 		}
 		else
@@ -21,6 +22,5 @@ public class PolicemanDetector : MonoBehaviour
 		}
 
 		guiTextDialogTable.color = Color.white;
-		GameManager.instance.SetDone(EStoryTrigger.Bar_Talk_Policeman);
 	}
 }
