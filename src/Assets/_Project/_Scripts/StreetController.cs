@@ -26,13 +26,10 @@ public class StreetController : MonoBehaviour
 		GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
 		var playerPos = playerObj.transform.position;
 		var doorPos = GameObject.FindGameObjectWithTag(tag).transform.position;
-		var oldPos = playerObj.transform.position;
-
-		Vector3 old = new Vector3(oldPos.x, oldPos.y, oldPos.z);
 
 		playerObj.transform.position = new Vector3(doorPos.x + 2, playerPos.y, doorPos.z);
 
-		Vector3 delta = playerObj.transform.position - old;
+		Vector3 delta = playerObj.transform.position - playerPos;
 
 		Camera.main.transform.position += delta;
 	}
