@@ -5,6 +5,8 @@ namespace UnityEngine
 {
 	public record struct Vector3(float x, float y, float z)
 	{
+		public static Vector3 forward => new Vector3(0, 0, 1);
+
 		internal Numerics.Vector3 AsNumerics => new Numerics.Vector3(x, y, z);
 		internal static Vector3 From(Numerics.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
 

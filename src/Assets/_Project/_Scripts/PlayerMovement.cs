@@ -23,8 +23,7 @@ public class PlayerMovement : MonoBehaviour
 	{
 		playerRigidbody = GetComponent<Rigidbody>();
 		anim = GetComponent<Animator>();
-		Vector3 straightForwardDirection = new Vector3(0, 0, 1);
-		deltaRotation = Quaternion.FromToRotation(straightForwardDirection, forwardDirection);
+		deltaRotation = Quaternion.FromToRotation(Vector3.forward, forwardDirection);
 		forwardRotation = playerRigidbody.transform.rotation;
 
 		Invoke("ShowThinking", 0.7f);
