@@ -78,7 +78,7 @@ namespace UnityEngine
 			held.Remove(key);
 		}
 
-		internal static void EndStep()
+		internal static void EndFrame()
 		{
 			down.Clear();
 		}

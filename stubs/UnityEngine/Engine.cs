@@ -72,7 +72,7 @@ namespace UnityEngine
 		{
 			SendAll("Update");
 			SendAll("LateUpdate");
-			Input.EndStep();
+			Input.EndFrame();
 		}
 
 		// Runs fixed steps for that much game time, calling afterStep after each.
